@@ -64,6 +64,7 @@ public class UIBehavior : MonoBehaviour {
             keyboardStartPos = keyboardEndPos;
             keyboardEndPos = temp;
 
+            currentLerpTime = 0f;
             enterKeyboard = true;
 
             StartCoroutine(GameOverDelay(2f));
