@@ -41,7 +41,8 @@ public static class Program
         var shieldCode = GameObject.Find("shieldCodeDisplay").GetComponent<Text>();
         Console.WriteLine($"time={Time.time:0.00} started={game.startGame} over={game.gameOver} score={game.score} killed={game.killedGoodPrograms}"
             + $" shield={(shieldCode.enabled ? shieldCode.text : "")} dictionary={game.currentDictionary.ToString().Trim('\0')}"
-            + $" message={game.messageToSend} active={(game.activeProgram != null ? game.activeProgram.name : "")}");
+            + $" message={game.messageToSend} display={string.Concat(GameObject.Find("display").transform.Cast<Transform>().Select(symbol => symbol.GetComponentInChildren<Image>().sprite.name.Last()))}"
+            + $" active={(game.activeProgram != null ? game.activeProgram.name : "")}");
         foreach (var program in GameObject.FindGameObjectsWithTag("program").Where(p => p.GetComponent<SpriteRenderer>().enabled))
         {
             var behavior = program.GetComponent<ProgramBehavior>();
