@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: objects of the scene, their components and their places.
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -122,17 +123,7 @@ namespace UnityEngine
             return component;
         }
 
-        public T GetComponent<T>()
-        {
-            foreach (var component in components)
-            {
-                if (component is T found)
-                {
-                    return found;
-                }
-            }
-            return default;
-        }
+        public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
         /// <summary>
         /// The component on this object first, else on its children, depth first
