@@ -86,7 +86,7 @@ namespace UnityEngine
                 gameObject.destroyed = true;
                 gameObject.components.ForEach(component => component.destroyed = true);
             }
-            gameObject.transform.children.ForEach(child => Remove(child.gameObject, destroy));
+            gameObject.place.children.ForEach(child => Remove(child.gameObject, destroy));
         }
 
         internal static List<MonoBehaviour> Behaviours()

@@ -67,7 +67,7 @@ namespace UnityEngine
         public static void Destroy(Object obj)
         {
             var gameObject = (GameObject)obj;
-            gameObject.transform.parent?.children.Remove(gameObject.transform);
+            gameObject.place.parent?.children.Remove(gameObject.place);
             Engine.Remove(gameObject, true);
         }
 
@@ -92,7 +92,13 @@ namespace UnityEngine
         internal List<Component> components = new List<Component>();
 
         public string tag = "Untagged";
-        public Transform transform;
+        internal Transform place;
+
+        /// <summary>
+        /// Its Transform; read once the object is destroyed, it throws, as in Unity
+        /// </summary>
+        public Transform transform => destroyed ? throw new MissingReferenceException("The GameObject " + name + " has been destroyed") : place;
+
         public bool activeSelf { get; private set; } = true;
 
         public GameObject(string name)
@@ -116,8 +122,8 @@ namespace UnityEngine
             var component = new T { gameObject = this };
             if (component is Transform newTransform)
             {
-                components.Remove(transform);
-                transform = newTransform;
+                components.Remove(place);
+                place = newTransform;
             }
             components.Add(component);
             return component;
@@ -220,5 +226,10 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
+    }
+
+    public class MissingReferenceException : System.Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 }

@@ -263,6 +263,7 @@ public class GameTests
         Scene.Frame();
         Assert.True(GameObject.Find("keyboard").transform.position.y > 6);
         Until(() => GameObject.Find("endAsset") != null);
+        Assert.Null(GameObject.Find("core"));
         Assert.NotNull(GameObject.Find("titleScreen"));
         Assert.Equal(Game.score.ToString(), GameObject.Find("endAsset").GetComponentInChildren<Text>().text);
         var ended = Game;

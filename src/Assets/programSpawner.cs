@@ -84,7 +84,7 @@ public class ProgramSpawner : MonoBehaviour {
             }
         }
 
-        if (destroyCore)
+        if (destroyCore && core != null)
         {
             currentLerpTime += Time.deltaTime;
 
