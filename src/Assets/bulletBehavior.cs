@@ -19,10 +19,10 @@ public class BulletBehavior : MonoBehaviour {
 
             if (Camera.main.orthographic)
             {
-                move = (Vector2)(Camera.main.ScreenToWorldPoint(Input.mousePosition) - transform.position);
+                move = Camera.main.ScreenToWorldPoint(Input.mousePosition) - transform.position;
             }
             else {
-                move = (Vector2)(GetWorldPositionOnPlane(Input.mousePosition, transform.position.z) - transform.position);
+                move = GetWorldPositionOnPlane(Input.mousePosition, transform.position.z) - transform.position;
             }
             
 
