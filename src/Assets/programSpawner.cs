@@ -27,7 +27,7 @@ public class ProgramSpawner : MonoBehaviour {
     /// </summary>
     public float maxSpawnTime = 25.0f;
 
-    private int i;
+    private int programCount;
 
     public GameObject core;
 
@@ -58,7 +58,7 @@ public class ProgramSpawner : MonoBehaviour {
         // check to see if it is time to spawn a new program
         if (Dictionaries.dictionaries.startGame && !Dictionaries.dictionaries.gameOver && Time.time - lastSpawnTime >= nextSpawnTime)
         {
-            SpawnProgram(i++);
+            SpawnProgram(programCount++);
         }
 
         if (!Dictionaries.dictionaries.startGame && Input.anyKeyDown) {
@@ -115,10 +115,10 @@ public class ProgramSpawner : MonoBehaviour {
     /// <summary>
     /// Spawn program and assign sprites
     /// </summary>
-    /// <param name="i"></param>
-    public void SpawnProgram(int i)
+    /// <param name="programNumber"></param>
+    public void SpawnProgram(int programNumber)
     {
-        i++;
+        programNumber++;
         // create a new program object
         var program = Instantiate(Resources.Load("Prefabs/program", typeof(GameObject)), transform.position + new Vector3(0, Random.Range(-3f,3f), 0), Quaternion.identity) as GameObject;
 
@@ -143,7 +143,7 @@ public class ProgramSpawner : MonoBehaviour {
         nextSpawnTime = Random.Range(minSpawnTime, maxSpawnTime);
 
         // name program
-        program.name = "program" + i;
+        program.name = "program" + programNumber;
 
         //assign random sprite
         program.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Programs/programs_" + Random.Range(0,16));
