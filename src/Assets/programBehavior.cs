@@ -243,10 +243,10 @@ public class ProgramBehavior : MonoBehaviour {
     /// <summary>
     /// Creates explosion for bad program, when good program hits shield
     /// </summary>
-    /// <param name="bullet">bullet to explode</param>
-    /// <param name="time">time to delay before bullet destruction</param>
+    /// <param name="program">program to explode</param>
+    /// <param name="time">time to delay before program destruction</param>
     /// <returns></returns>
-    public IEnumerator CreateShieldExplosion(GameObject bullet, float time)
+    public IEnumerator CreateShieldExplosion(GameObject program, float time)
     {
         // increment dead program counter
         if (!isVirus)
@@ -257,11 +257,11 @@ public class ProgramBehavior : MonoBehaviour {
         // destroy the bubble
         Destroy(bubble.gameObject);
 
-        var bulletExplosion = Instantiate(Resources.Load("Prefabs/programExplosion", typeof(GameObject)), bullet.transform.position, Quaternion.identity) as GameObject;
+        var programExplosion = Instantiate(Resources.Load("Prefabs/programExplosion", typeof(GameObject)), program.transform.position, Quaternion.identity) as GameObject;
 
         yield return new WaitForSeconds(time);
 
-        Destroy(bulletExplosion);
+        Destroy(programExplosion);
         Destroy(gameObject);
     }
 }
