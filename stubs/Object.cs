@@ -228,6 +228,9 @@ namespace UnityEngine
     {
     }
 
+    /// <summary>
+    /// Thrown when a destroyed object is still used
+    /// </summary>
     public class MissingReferenceException : System.Exception
     {
         public MissingReferenceException(string message) : base(message) { }
